@@ -12,8 +12,8 @@ public class tomahawk : MonoBehaviour {
         if (collision.tag == "enemyMonster")
         {
 
-            // Monster_2 must be on every object tagged enemyMonster, or this throws.
-            collision.GetComponent<Monster_2>().health -= damage;
+            // EnemyMonster must be on every object tagged enemyMonster, or this throws.
+            collision.GetComponent<EnemyMonster>().health -= damage;
             Camera.GetComponent<Animator>().SetTrigger("bit");
             Splash.GetComponent<Animator>().SetTrigger("splash");
         }
