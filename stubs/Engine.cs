@@ -201,7 +201,7 @@ namespace UnityEngine
 				b.Call("Start");
 			}
 			if (Time.timeScale > 0) foreach (MonoBehaviour b in Live()) b.Call("FixedUpdate");
-			foreach (Rigidbody2D body in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Rigidbody2D>()).ToList()) {
+			foreach (Rigidbody2D body in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Rigidbody2D>())) {
 				if (body.simulated && !body.isKinematic) body.transform.position = body.transform.position + (Vector3)body.velocity * Time.deltaTime;
 			}
 			foreach (MonoBehaviour b in Live()) b.Call("Update");
