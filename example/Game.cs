@@ -115,21 +115,13 @@ public static class Game
 		target.CharacterSpearSpown = spawn;
 		target.SpearPrefab = spear;
 
-		GameObject parent1 = Make("Tree1Parent", -10, 5);
-		parent1.AddComponent<Animator>();
-		GameObject tree1 = Make("Tree1", -10, 5, parent1.transform);
-		tree1.AddComponent<AudioSource>().enabled = false;
-		TreesBreak break1 = tree1.AddComponent<TreesBreak>();
-		break1.tree1 = true;
-		break1.parent = parent1;
-		break1.ParticleSystem = Make("Particles", -10, 5, tree1.transform, "Untagged", false);
-		GameObject parent2 = Make("Tree2Parent", -15, 5);
-		parent2.AddComponent<Rigidbody2D>().isKinematic = true;
-		GameObject tree2 = Make("Tree2", -15, 5, parent2.transform);
-		tree2.AddComponent<AudioSource>().enabled = false;
-		TreesBreak break2 = tree2.AddComponent<TreesBreak>();
-		break2.tree2 = true;
-		break2.parent = parent2;
+		TreesBreak tree1 = Tree("Tree1", -10);
+		tree1.tree1 = true;
+		tree1.parent.AddComponent<Animator>();
+		tree1.ParticleSystem = Make("Particles", -10, 5, tree1.transform, "Untagged", false);
+		TreesBreak tree2 = Tree("Tree2", -15);
+		tree2.tree2 = true;
+		tree2.parent.AddComponent<Rigidbody2D>().isKinematic = true;
 
 		Make("Rope", -20, 5).AddComponent<CutRope>();
 		GameObject grom = Make("Grom", 0, 20);
@@ -144,6 +136,16 @@ public static class Game
 		string[] tags = { "Ground", "DeadPoint", "dead-object", "water", "editObject" };
 		for (int i = 0; i < tags.Length; i++) Make(tags[i], 10 * i + 10, 5, null, tags[i]).AddComponent<Collider2D>();
 		GameObject.Find("Ground").layer = 8;
+	}
+
+	// A tree with a silent sound, under its parent.
+	static TreesBreak Tree(string name, float x) {
+		GameObject parent = Make(name + "Parent", x, 5);
+		GameObject tree = Make(name, x, 5, parent.transform);
+		tree.AddComponent<AudioSource>().enabled = false;
+		TreesBreak script = tree.AddComponent<TreesBreak>();
+		script.parent = parent;
+		return script;
 	}
 
 	public static GameObject Find(string name) {
@@ -162,11 +164,15 @@ public static class Game
 			for (int i = (int)Math.Round(float.Parse(words[1]) * 50); i > 0; i--) Engine.Frame();
 			break;
 		case "press":
+			Input.Press(words[1]);
+			Engine.Frame();
+			break;
 		case "release":
+			Input.Release(words[1]);
+			Engine.Frame();
+			break;
 		case "tap":
-			if (words[0] == "press") Input.Press(words[1]);
-			else if (words[0] == "release") Input.Release(words[1]);
-			else Input.Tap(new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0));
+			Input.Tap(new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0));
 			Engine.Frame();
 			break;
 		case "send":

@@ -189,8 +189,13 @@ namespace UnityEngine
 		internal static List<GameObject> doomed = new List<GameObject>();
 		static List<(MonoBehaviour owner, IEnumerator routine, float at)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
 
+		// The components of type T on objects that are active with all their parents.
+		internal static IEnumerable<T> Active<T>() {
+			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<T>());
+		}
+
 		static List<MonoBehaviour> Live() {
-			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<MonoBehaviour>()).Where(b => b.enabled).ToList();
+			return Active<MonoBehaviour>().Where(b => b.enabled).ToList();
 		}
 
 		public static void Frame() {
@@ -201,7 +206,7 @@ namespace UnityEngine
 				b.Call("Start");
 			}
 			if (Time.timeScale > 0) foreach (MonoBehaviour b in Live()) b.Call("FixedUpdate");
-			foreach (Rigidbody2D body in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Rigidbody2D>())) {
+			foreach (Rigidbody2D body in Active<Rigidbody2D>()) {
 				if (body.simulated && !body.isKinematic) body.transform.position = body.transform.position + (Vector3)body.velocity * Time.deltaTime;
 			}
 			foreach (MonoBehaviour b in Live()) b.Call("Update");

@@ -39,7 +39,7 @@ namespace UnityEngine
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) {
 			float length = (float)System.Math.Sqrt(direction.x * direction.x + direction.y * direction.y), nearest = float.MaxValue;
 			RaycastHit2D hit = new RaycastHit2D();
-			foreach (Collider2D c in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Collider2D>()).Where(c => c.enabled)) {
+			foreach (Collider2D c in Engine.Active<Collider2D>().Where(c => c.enabled)) {
 				float dx = c.transform.position.x - origin.x, dy = c.transform.position.y - origin.y;
 				float along = (dx * direction.x + dy * direction.y) / length, half = 0.25f - (dx * dx + dy * dy - along * along);
 				if (half < 0) continue;
@@ -90,7 +90,7 @@ namespace UnityEngine
 		public float orthographicSize;
 
 		public static Camera main {
-			get { return Engine.objects.Where(o => o.tag == "MainCamera" && o.activeInHierarchy).Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
+			get { return Engine.Active<Camera>().FirstOrDefault(c => c.tag == "MainCamera" && c.enabled); }
 		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 point) {
