@@ -201,8 +201,9 @@ public class PausePlay : MonoBehaviour
 		PlayerPrefs.SetInt ("lifes", lifes);
 	}	
 
-	void FixedUpdate () {
-		if (Input.touchCount > 0 && Input.GetTouch (0).phase == TouchPhase.Began) {
+	// A touch begins in one frame only, so it is read once a frame; a paused game ignores it.
+	void LateUpdate () {
+		if (Time.timeScale > 0 && Input.touchCount > 0 && Input.GetTouch (0).phase == TouchPhase.Began) {
 			// On a touch device Input.mousePosition follows the first touch.
 			Vector3 positions = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 			StartCoroutine (TamahawkPush(positions));			
@@ -495,7 +496,7 @@ public class Spear : MonoBehaviour {
 		Vector3 direction = Vector3.Lerp(oldposition, transform.position, Time.time) - CharacterSpearSpown.transform.position;
 		float rotation = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg - 75f;
 		clone = Instantiate (SpearPrefab, CharacterSpearSpown.transform.position, Quaternion.identity);
-		clone.transform.rotation = new Quaternion (0, 0, rotation , 90);
+		clone.transform.rotation = Quaternion.Euler (0, 0, rotation);
 		clone.transform.parent = CharacterSpearSpown.transform;
 		StartCoroutine (SpearTimerAnimation());
 	}

@@ -218,6 +218,7 @@ namespace UnityEngine
 					Step(r.owner, r.routine);
 				}
 			}
+			foreach (MonoBehaviour b in Live()) b.Call("LateUpdate");
 			foreach (GameObject o in doomed) {
 				o.transform.parent = null;
 				Remove(o);

@@ -65,6 +65,17 @@ namespace UnityEngine
 		}
 
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
+
+		// Degrees about z, then x, then y, as Unity applies them.
+		public static Quaternion Euler(float x, float y, float z) {
+			double h = Math.PI / 360;
+			double sx = Math.Sin(x * h), cx = Math.Cos(x * h), sy = Math.Sin(y * h), cy = Math.Cos(y * h), sz = Math.Sin(z * h), cz = Math.Cos(z * h);
+			return new Quaternion((float)(sx * cy * cz + cx * sy * sz), (float)(cx * sy * cz - sx * cy * sz), (float)(cx * cy * sz - sx * sy * cz), (float)(cx * cy * cz + sx * sy * sz));
+		}
+
+		public override string ToString() {
+			return $"({x:F2}, {y:F2}, {z:F2}, {w:F2})";
+		}
 	}
 
 	public static class Mathf {

@@ -244,8 +244,11 @@ public class GameTests
 
 	[Fact]
 	public void SpearFliesAtTheClickedTarget() {
-		Run("send SpearTarget OnMouseDown");
+		Run("wait 1", "send SpearTarget OnMouseDown");
 		Assert.Equal(O("CharacterSpearSpown").transform, O("Spear(Clone)").transform.parent);
+		// The target lies at 32.47 degrees from the spawn point, so the spear turns by -42.53 about z.
+		Quaternion turn = O("Spear(Clone)").transform.rotation;
+		Assert.True(Mathf.Abs(turn.z + 0.3626f) < 0.001f && Mathf.Abs(turn.w - 0.9320f) < 0.001f);
 		Run("wait 0.3");
 		Rigidbody2D force = C<Rigidbody2D>("ForceSpear");
 		Assert.False(C<Rigidbody2D>("Spear(Clone)").isKinematic || force.isKinematic);
