@@ -67,10 +67,10 @@ public class MonsterGulya : MonoBehaviour
 	public float speed;
 	public GameObject hitpoint;
 	private AudioSource AudioObject;
-	private Animator Camera;
+	private Animator CameraAnimator;
 	void Start()
 	{
-		Camera = GameObject.Find ("Main Camera").GetComponent<Animator> ();
+		CameraAnimator = GameObject.Find ("Main Camera").GetComponent<Animator> ();
 		AudioObject = GetComponent<AudioSource> ();
 	}
 
@@ -80,7 +80,7 @@ public class MonsterGulya : MonoBehaviour
 		// so any object between the monster and the player blocks detection.
 		RaycastHit2D rayhit = Physics2D.Raycast (new Vector2(hitpoint.transform.position.x, hitpoint.transform.position.y), new Vector2 (-1,0), 50);
 		if (rayhit.collider != null && rayhit.collider.gameObject.tag == "player") {
-			Camera.SetTrigger ("bit");
+			CameraAnimator.SetTrigger ("bit");
 			AudioObject.enabled = true;
 			speed = -10;
 			// A new 10 s timer starts on every frame the ray hits. The first timer to finish
@@ -146,12 +146,12 @@ public class PausePlay : MonoBehaviour
 	public GameObject Point;
 	public static bool isGrounded = false;
 	public Rigidbody2D tamahawk;
-	private GameObject targetObject;
+	private GameObject CameraObject;
 	private GameObject StartPoint;
 	private GameObject lifeWrapper;
 	private GameObject Player;
 	private GameObject DeadWindow;
-	private Animator CharacteAnimator;
+	private Animator CharacterAnimator;
 	private Camera CameraComponent;
 	private Rigidbody2D PlayerPhysics;
 	private GameObject ControlPanel;
@@ -162,12 +162,12 @@ public class PausePlay : MonoBehaviour
 	void Start()
 	{
 		StartPoint = GameObject.Find ("StartPoint");
-		targetObject = GameObject.Find ("Main Camera");
+		CameraObject = GameObject.Find ("Main Camera");
 		Player = GameObject.Find ("Character");
 		lifeWrapper = GameObject.Find ("Lifes");
 		DeadWindow = GameObject.Find ("DeadWindowBG");
-		CharacteAnimator = Player.GetComponent<Animator> ();
-		CameraComponent = targetObject.GetComponent<Camera> ();
+		CharacterAnimator = Player.GetComponent<Animator> ();
+		CameraComponent = CameraObject.GetComponent<Camera> ();
 		PlayerPhysics = GetComponent<Rigidbody2D> ();
 		ControlPanel = GameObject.Find ("ControlPanel");
 		firstStart = PlayerPrefs.GetInt ("FirstStart");
@@ -206,18 +206,18 @@ public class PausePlay : MonoBehaviour
 		if (Time.timeScale > 0 && Input.touchCount > 0 && Input.GetTouch (0).phase == TouchPhase.Began) {
 			// On a touch device Input.mousePosition follows the first touch.
 			Vector3 positions = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-			StartCoroutine (TamahawkPush(positions));			
+			StartCoroutine (TomahawkPush(positions));			
 		}
 	}
 
-	IEnumerator TamahawkPush(Vector3 positions)
+	IEnumerator TomahawkPush(Vector3 positions)
 	{
 		// Taps one unit or more below the character are ignored.
 		if (positions.y - transform.position.y <= -1) {
 			yield break;
 		}
 
-		CharacteAnimator.SetTrigger ("tamahawk");
+		CharacterAnimator.SetTrigger ("tamahawk");
 
 		if (positions.x - transform.position.x > 0) {
 			Player.transform.localScale = new Vector3 (0.2472f, 0.2472f, 1);
@@ -227,10 +227,10 @@ public class PausePlay : MonoBehaviour
 
 		yield return new WaitForSeconds(0.6f);
 
-		Rigidbody2D PlayerClone = Instantiate (tamahawk, transform.position, Quaternion.identity);
+		Rigidbody2D tomahawkClone = Instantiate (tamahawk, transform.position, Quaternion.identity);
 		// Speed grows with tap distance. A tap 5 right and 2 up gives a velocity of (6, 2.4). The
 		// origin is the position after the 0.6 s wait.
-		PlayerClone.velocity = (positions - transform.position) * 1.2f;
+		tomahawkClone.velocity = (positions - transform.position) * 1.2f;
 			
 		yield break;
 
@@ -308,7 +308,7 @@ public class PausePlay : MonoBehaviour
 		case "water":
 			ControlPanel.SetActive (false);
 			PlayerPhysics.gravityScale = 0.3f;
-			CharacteAnimator.SetTrigger ("sink");
+			CharacterAnimator.SetTrigger ("sink");
 			break;
 		}
 	}

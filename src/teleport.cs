@@ -13,7 +13,7 @@ public class teleport : MonoBehaviour {
 
     private float timerCold;
 
-    private bool approv;
+    private bool approved;
 
     void Update()
     {
@@ -26,17 +26,17 @@ public class teleport : MonoBehaviour {
 
         if ((Distance>-5) && (Distance<5) && (timerCold<=0))
         {
-            approv = true;
+            approved = true;
         }
         else
         {
-            approv = false;
+            approved = false;
         }
     }
 
     void OnMouseDown()
     {
-        if (approv)
+        if (approved)
         {
 
             AudioSource audio = Player.GetComponent<AudioSource>();
@@ -48,13 +48,13 @@ public class teleport : MonoBehaviour {
             Player.GetComponent<Animator>().ResetTrigger("teleportOut");
             Player.GetComponent<Animator>().SetTrigger("teleportIN");
 
-            StartCoroutine(teleportNum());
+            StartCoroutine(teleportAfterDelay());
 
             timerCold = 2;
         }
     }
 
-    IEnumerator teleportNum()
+    IEnumerator teleportAfterDelay()
     {
         // The player moves only after this delay, so the in-animation plays at the old spot.
         yield return new WaitForSeconds(1.2f);
