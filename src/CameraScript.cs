@@ -53,8 +53,7 @@ public class CameraScript : MonoBehaviour
 				// With damping 1.5 at 60 fps the factor is about 0.025, so the camera closes about
 				// 2.5% of the gap each frame. Lerp clamps factors above 1, which snaps it to the
 				// target.
-				Vector3 currentPosition = Vector3.Lerp(transform.position, target, damping * Time.deltaTime);
-				transform.position = currentPosition;
+				transform.position = Vector3.Lerp(transform.position, target, damping * Time.deltaTime);
 			}
 		}
 	}

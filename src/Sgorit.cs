@@ -78,7 +78,7 @@ public class MonsterGulya : MonoBehaviour
 	{
 		// The ray goes 50 units to the left of hitpoint. Only the first collider hit is checked,
 		// so any object between the monster and the player blocks detection.
-		RaycastHit2D rayhit = Physics2D.Raycast (new Vector2(hitpoint.transform.position.x, hitpoint.transform.position.y), new Vector2 (-1,0), 50);
+		RaycastHit2D rayhit = Physics2D.Raycast (hitpoint.transform.position, new Vector2 (-1,0), 50);
 		if (rayhit.collider != null && rayhit.collider.gameObject.tag == "player") {
 			CameraAnimator.SetTrigger ("bit");
 			AudioObject.enabled = true;
@@ -89,7 +89,7 @@ public class MonsterGulya : MonoBehaviour
 		}
 		// Velocity is rewritten every frame with y at 0, so gravity and other vertical forces
 		// never take effect.
-		GetComponent<Rigidbody2D> ().velocity = new Vector3 (speed, 0, 0);
+		GetComponent<Rigidbody2D> ().velocity = new Vector2 (speed, 0);
 	}
 
 	IEnumerator Destroy ()
@@ -188,7 +188,7 @@ public class PausePlay : MonoBehaviour
 			transform.position = new Vector3 (PlayerPrefs.GetFloat ("PointPositionX"), PlayerPrefs.GetFloat ("PointPositionY"), 5);
 			lifes = PlayerPrefs.GetInt ("lifes");
 		} else {
-			transform.position = new Vector3 (StartPoint.transform.position.x, StartPoint.transform.position.y, StartPoint.transform.position.z);
+			transform.position = StartPoint.transform.position;
 			lifes = 3;
 		}
 		// lifesImg needs at least as many entries as lifes. When lifes is 0 or less, no icon is
