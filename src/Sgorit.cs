@@ -503,7 +503,7 @@ public class Spear : MonoBehaviour {
 
 	IEnumerator SpearTimerAnimation()
 	{
-		yield return new WaitForSeconds (0.25f);
+		yield return new WaitForSeconds (spearTime);
 		GameObject Child = clone.transform.FindChild ("ForceSpear").gameObject;
 		Child.GetComponent<Rigidbody2D> ().isKinematic = false;
 		// The impulse is 4 times the offset, so farther targets throw harder.
