@@ -18,28 +18,28 @@ public class GameTests
 		foreach (string line in lines) Game.Run(line);
 	}
 
-	static GameObject O(string name) {
+	static GameObject Find(string name) {
 		return Game.Find(name);
 	}
 
-	static T C<T>(string name) {
-		return O(name).GetComponent<T>();
+	static T Get<T>(string name) {
+		return Find(name).GetComponent<T>();
 	}
 
 	static Vector3 At(string name) {
-		return O(name).transform.position;
+		return Find(name).transform.position;
 	}
 
 	static bool Param(string name, string parameter) {
-		return C<Animator>(name).GetBool(parameter);
+		return Get<Animator>(name).GetBool(parameter);
 	}
 
 	static Vector2 Velocity() {
-		return C<Rigidbody2D>("CharacterWrapperNew").velocity;
+		return Get<Rigidbody2D>("CharacterWrapperNew").velocity;
 	}
 
 	static void MovePlayer(float x, float y) {
-		O("CharacterWrapperNew").transform.position = new Vector3(x, y, 0);
+		Find("CharacterWrapperNew").transform.position = new Vector3(x, y, 0);
 	}
 
 	[Fact]
@@ -48,7 +48,7 @@ public class GameTests
 		Run("press right", "wait 2");
 		Assert.True(At("Main Camera").x > At("CharacterWrapperNew").x && At("Main Camera").x > 2);
 		Run("release right", "press left", "wait 4", "release left");
-		Assert.True(C<CameraScript>("Main Camera").faceLeft);
+		Assert.True(Get<CameraScript>("Main Camera").faceLeft);
 		Assert.True(At("Main Camera").x < At("CharacterWrapperNew").x);
 		MovePlayer(0, -5);
 		Vector3 held = At("Main Camera");
@@ -60,8 +60,8 @@ public class GameTests
 	public void LevelStartsAtStartPointOrTheCheckpoint() {
 		Assert.Equal(At("StartPoint"), At("CharacterWrapperNew"));
 		Assert.Equal(3, Character.lifes);
-		Assert.True(O("Life3").activeSelf);
-		Assert.False(O("infinity").activeSelf);
+		Assert.True(Find("Life3").activeSelf);
+		Assert.False(Find("infinity").activeSelf);
 		PlayerPrefs.SetInt("FirstStart", 1);
 		PlayerPrefs.SetFloat("PointPositionX", 30);
 		PlayerPrefs.SetFloat("PointPositionY", 5);
@@ -69,60 +69,60 @@ public class GameTests
 		Run("load Level1", "wait 0.02");
 		Assert.Equal(new Vector3(30, 5, 5), At("CharacterWrapperNew"));
 		Assert.Equal(2, Character.lifes);
-		Assert.True(O("Life2").activeSelf && !O("Life3").activeSelf);
+		Assert.True(Find("Life2").activeSelf && !Find("Life3").activeSelf);
 		PlayerPrefs.SetInt("pro", 1);
 		Run("load Level1", "wait 0.02");
-		Assert.False(O("Lifes").activeSelf);
-		Assert.True(O("infinity").activeSelf);
+		Assert.False(Find("Lifes").activeSelf);
+		Assert.True(Find("infinity").activeSelf);
 	}
 
 	[Fact]
 	public void TapThrowsATomahawkTowardTheTap() {
 		Run("tap 640 200", "wait 1");
 		Assert.False(Param("Character", "tamahawk"));
-		Assert.Null(O("Tomahawk(Clone)"));
+		Assert.Null(Find("Tomahawk(Clone)"));
 		Run("tap 1000 400");
 		Assert.True(Param("Character", "tamahawk"));
-		Assert.True(O("Character").transform.localScale.x > 0);
+		Assert.True(Find("Character").transform.localScale.x > 0);
 		Run("wait 0.5");
-		Assert.Null(O("Tomahawk(Clone)"));
+		Assert.Null(Find("Tomahawk(Clone)"));
 		Run("wait 0.2");
 		// With the camera at (2, 1) and size 5.4 the tap is at (7.4, 1.6).
-		Vector2 velocity = C<Rigidbody2D>("Tomahawk(Clone)").velocity;
+		Vector2 velocity = Get<Rigidbody2D>("Tomahawk(Clone)").velocity;
 		Assert.Equal(7.4 * 1.2, velocity.x, 3);
 		Assert.Equal(1.6 * 1.2, velocity.y, 3);
 		Run("tap 100 400");
-		Assert.True(O("Character").transform.localScale.x < 0);
+		Assert.True(Find("Character").transform.localScale.x < 0);
 	}
 
 	[Fact]
 	public void ZoomPastCameraZoomAndParallax() {
 		MovePlayer(161, 0);
 		Run("wait 1");
-		Assert.Equal(7.7f, C<Camera>("Main Camera").orthographicSize);
+		Assert.Equal(7.7f, Get<Camera>("Main Camera").orthographicSize);
 		Assert.Equal(16.1, At("solid1").x, 3);
 		Assert.Equal(5.05, At("solid2").x, 3);
 		MovePlayer(0, 0);
 		Run("wait 1");
-		Assert.Equal(5.4f, C<Camera>("Main Camera").orthographicSize);
+		Assert.Equal(5.4f, Get<Camera>("Main Camera").orthographicSize);
 	}
 
 	[Fact]
 	public void DeathTakesALifeAndRespawnsAtTheCheckpoint() {
 		Run("send CharacterWrapperNew OnTriggerEnter2D DeadPoint", "send CharacterWrapperNew OnTriggerEnter2D dead-object");
-		Assert.True(O("PlayerRegDoll").activeSelf && !O("Character").activeSelf);
+		Assert.True(Find("PlayerRegDoll").activeSelf && !Find("Character").activeSelf);
 		Assert.Equal(2, PlayerPrefs.GetInt("lifes"));
 		Run("wait 2.9");
-		Assert.True(O("PlayerRegDoll").activeSelf);
+		Assert.True(Find("PlayerRegDoll").activeSelf);
 		Run("wait 0.2");
 		Assert.Equal(new Vector3(20, 5, 5), At("CharacterWrapperNew"));
 		Assert.Equal(2, Character.lifes);
 		Character.lifes = 0;
 		Run("send CharacterWrapperNew OnTriggerEnter2D dead-object", "wait 4");
-		Assert.True(O("DeadInfoemation").activeSelf && O("PlayerRegDoll").activeSelf);
+		Assert.True(Find("DeadInfoemation").activeSelf && Find("PlayerRegDoll").activeSelf);
 		PlayerPrefs.SetInt("pro", 1);
 		Run("load Level1", "wait 0.02", "send CharacterWrapperNew OnTriggerEnter2D dead-object", "wait 3.1");
-		Assert.False(O("PlayerRegDoll").activeSelf);
+		Assert.False(Find("PlayerRegDoll").activeSelf);
 		Character.lifes = 2;
 		Engine.Quit();
 		Assert.Equal(2, PlayerPrefs.GetInt("lifes"));
@@ -132,20 +132,20 @@ public class GameTests
 	public void WaterSinksTheCharacter() {
 		Run("send CharacterWrapperNew OnTriggerEnter2D water");
 		Assert.True(Param("Character", "sink"));
-		Assert.False(O("ControlPanel").activeSelf);
-		Assert.Equal(0.3f, C<Rigidbody2D>("CharacterWrapperNew").gravityScale);
+		Assert.False(Find("ControlPanel").activeSelf);
+		Assert.Equal(0.3f, Get<Rigidbody2D>("CharacterWrapperNew").gravityScale);
 	}
 
 	[Fact]
 	public void ButtonsAndArrowKeysWalk() {
 		Run("send Right OnPointerDown", "wait 0.1");
 		Assert.Equal(1, Velocity().x);
-		Assert.True(O("Character").transform.localScale.x > 0 && Param("Character", "right"));
+		Assert.True(Find("Character").transform.localScale.x > 0 && Param("Character", "right"));
 		Run("send Right OnPointerUp");
 		Assert.False(Param("Character", "right"));
 		Run("send Left OnPointerDown", "wait 0.1", "send Left OnPointerUp");
 		Assert.Equal(-1, Velocity().x);
-		Assert.True(O("Character").transform.localScale.x < 0);
+		Assert.True(Find("Character").transform.localScale.x < 0);
 		Run("press right");
 		Assert.Equal(1, Velocity().x);
 		Run("release right", "press left", "release left");
@@ -164,14 +164,14 @@ public class GameTests
 		Assert.True(Param("Character", "jump") && Velocity().y > 0);
 		Run("send CharacterWrapperNew OnCollisionExit2D Ground");
 		Assert.False(Character.isGrounded);
-		C<Animator>("Character").ResetTrigger("jump");
+		Get<Animator>("Character").ResetTrigger("jump");
 		Run("press space", "release space");
 		Assert.True(Param("Character", "jump"));
 	}
 
 	[Fact]
 	public void AttacksAndSuperAttackSpikes() {
-		Animator animator = C<Animator>("Character");
+		Animator animator = Get<Animator>("Character");
 		animator.SetTrigger("attack3");
 		Run("send Right Attack");
 		Assert.True(animator.GetBool("attack1") && !animator.GetBool("attack3"));
@@ -179,11 +179,11 @@ public class GameTests
 		Assert.Single(new[] { "attack1", "attack2", "attack3" }, animator.GetBool);
 		Run("send Right SuperAttack", "wait 1.4");
 		Assert.True(animator.GetBool("superAttack"));
-		Assert.Null(O("Spikes(Clone)"));
+		Assert.Null(Find("Spikes(Clone)"));
 		Run("wait 0.2");
 		Assert.Equal(new Vector3(3, -2.5f, 0), At("Spikes(Clone)"));
 		Run("wait 4");
-		Assert.Null(O("Spikes(Clone)"));
+		Assert.Null(Find("Spikes(Clone)"));
 	}
 
 	[Fact]
@@ -195,38 +195,38 @@ public class GameTests
 	[Fact]
 	public void TomahawkHurtsTheEnemyAndUltaShakesOnGround() {
 		Run("tap 1000 400", "wait 0.7", "send Tomahawk(Clone) OnTriggerEnter2D EnemyMonster");
-		Assert.Equal(190, C<EnemyMonster>("EnemyMonster").health);
+		Assert.Equal(190, Get<EnemyMonster>("EnemyMonster").health);
 		Assert.True(Param("Main Camera", "bit") && Param("Splash", "splash"));
 		Run("send Tomahawk(Clone) OnTriggerExit2D EnemyMonster");
 		Assert.False(Param("Splash", "splash"));
-		C<Animator>("Main Camera").ResetTrigger("bit");
+		Get<Animator>("Main Camera").ResetTrigger("bit");
 		Run("send Tomahawk(Clone) OnTriggerEnter2D Ground");
 		Assert.False(Param("Main Camera", "bit") || Param("Splash", "splash"));
-		C<tomahawk>("Tomahawk(Clone)").ulta = true;
+		Get<tomahawk>("Tomahawk(Clone)").ulta = true;
 		Run("send Tomahawk(Clone) OnTriggerEnter2D Ground");
 		Assert.True(Param("Main Camera", "bit") && Param("Splash", "splash"));
-		C<EnemyMonster>("EnemyMonster").health = 10;
+		Get<EnemyMonster>("EnemyMonster").health = 10;
 		Run("send Tomahawk(Clone) OnTriggerEnter2D EnemyMonster", "wait 0.02");
-		Assert.Null(O("EnemyMonster"));
+		Assert.Null(Find("EnemyMonster"));
 	}
 
 	[Fact]
 	public void MonsterGulyaChargesOnceItSeesThePlayer() {
 		Run("wait 0.5");
-		Assert.False(C<AudioSource>("MonsterGulya").enabled || Param("Main Camera", "bit"));
+		Assert.False(Get<AudioSource>("MonsterGulya").enabled || Param("Main Camera", "bit"));
 		MovePlayer(20, 0);
 		Run("wait 0.02");
-		Assert.True(C<AudioSource>("MonsterGulya").enabled && Param("Main Camera", "bit"));
-		Assert.Equal(-10, C<Rigidbody2D>("MonsterGulya").velocity.x);
+		Assert.True(Get<AudioSource>("MonsterGulya").enabled && Param("Main Camera", "bit"));
+		Assert.Equal(-10, Get<Rigidbody2D>("MonsterGulya").velocity.x);
 		Run("wait 9.9");
-		Assert.NotNull(O("MonsterGulya"));
+		Assert.NotNull(Find("MonsterGulya"));
 		Run("wait 0.2");
-		Assert.Null(O("MonsterGulya"));
+		Assert.Null(Find("MonsterGulya"));
 	}
 
 	[Fact]
 	public void TeleportMovesThePlayerAfterTheInAnimation() {
-		AudioSource audio = C<AudioSource>("Character");
+		AudioSource audio = Get<AudioSource>("Character");
 		Run("send Teleport OnMouseDown");
 		Assert.True(audio.clip.name == "TeleportIn" && audio.isPlaying && Param("Character", "teleportIN"));
 		Run("wait 1.1");
@@ -245,13 +245,13 @@ public class GameTests
 	[Fact]
 	public void SpearFliesAtTheClickedTarget() {
 		Run("wait 1", "send SpearTarget OnMouseDown");
-		Assert.Equal(O("CharacterSpearSpown").transform, O("Spear(Clone)").transform.parent);
+		Assert.Equal(Find("CharacterSpearSpown").transform, Find("Spear(Clone)").transform.parent);
 		// The target lies at 32.47 degrees from the spawn point, so the spear turns by -42.53 about z.
-		Quaternion turn = O("Spear(Clone)").transform.rotation;
+		Quaternion turn = Find("Spear(Clone)").transform.rotation;
 		Assert.True(Mathf.Abs(turn.z + 0.3626f) < 0.001f && Mathf.Abs(turn.w - 0.9320f) < 0.001f);
 		Run("wait 0.3");
-		Rigidbody2D force = C<Rigidbody2D>("ForceSpear");
-		Assert.False(C<Rigidbody2D>("Spear(Clone)").isKinematic || force.isKinematic);
+		Rigidbody2D force = Get<Rigidbody2D>("ForceSpear");
+		Assert.False(Get<Rigidbody2D>("Spear(Clone)").isKinematic || force.isKinematic);
 		Assert.Equal(new Vector2(22, 14), force.velocity);
 		Run("send ForceSpear OnTriggerEnter2D Ground");
 		Assert.False(force.simulated);
@@ -260,18 +260,18 @@ public class GameTests
 	[Fact]
 	public void TreesBreakOnlyForThePlayer() {
 		Run("send Tree1 OnTriggerEnter2D EnemyMonster", "send Tree2 OnTriggerEnter2D EnemyMonster");
-		Assert.False(C<AudioSource>("Tree1").enabled || C<AudioSource>("Tree2").enabled);
+		Assert.False(Get<AudioSource>("Tree1").enabled || Get<AudioSource>("Tree2").enabled);
 		Run("send Tree1 OnTriggerEnter2D CharacterWrapperNew", "send Tree2 OnTriggerEnter2D CharacterWrapperNew");
-		Assert.True(C<AudioSource>("Tree1").enabled && O("Particles").activeSelf && Param("Tree1Parent", "in"));
-		Assert.True(C<AudioSource>("Tree2").enabled && !C<Rigidbody2D>("Tree2Parent").isKinematic);
+		Assert.True(Get<AudioSource>("Tree1").enabled && Find("Particles").activeSelf && Param("Tree1Parent", "in"));
+		Assert.True(Get<AudioSource>("Tree2").enabled && !Get<Rigidbody2D>("Tree2Parent").isKinematic);
 	}
 
 	[Fact]
 	public void OnlyATomahawkCutsTheRope() {
 		Run("send Rope OnTriggerEnter2D EnemyMonster", "wait 0.02");
-		Assert.NotNull(O("Rope"));
+		Assert.NotNull(Find("Rope"));
 		Run("tap 1000 400", "wait 0.7", "send Rope OnTriggerEnter2D Tomahawk(Clone)", "wait 0.02");
-		Assert.Null(O("Rope"));
+		Assert.Null(Find("Rope"));
 	}
 
 	[Fact]
@@ -281,7 +281,7 @@ public class GameTests
 		Assert.False(Param("Grom", "grom"));
 		Run("wait 0.2");
 		Assert.True(Param("Grom", "grom"));
-		C<Animator>("Grom").ResetTrigger("grom");
+		Get<Animator>("Grom").ResetTrigger("grom");
 		Run("wait 1.8");
 		Assert.False(Param("Grom", "grom"));
 		Run("wait 2.2");
@@ -297,15 +297,15 @@ public class GameTests
 	[Fact]
 	public void PauseHoldsCoroutinesAndFixedUpdate() {
 		Run("send Teleport OnMouseDown", "send Pause PausePlayF");
-		Assert.True(O("Window").activeSelf && Time.timeScale == 0);
+		Assert.True(Find("Window").activeSelf && Time.timeScale == 0);
 		Run("tap 1000 400", "wait 2");
 		Assert.Equal(At("StartPoint"), At("CharacterWrapperNew"));
 		Assert.False(Param("Character", "tamahawk"));
 		Run("send Pause PausePlayF", "wait 1.3");
-		Assert.False(O("Window").activeSelf);
+		Assert.False(Find("Window").activeSelf);
 		Assert.Equal(new Vector3(4, 3, 2), At("CharacterWrapperNew"));
 		Run("send Pause PausePlayF", "send Pause backToMenu");
-		Assert.True(Time.timeScale == 1 && O("Menu") != null && O("CharacterWrapperNew") == null);
+		Assert.True(Time.timeScale == 1 && Find("Menu") != null && Find("CharacterWrapperNew") == null);
 	}
 
 	[Fact]
