@@ -39,7 +39,7 @@ namespace UnityEngine
 			}).ToList();
 			copy.transform = (Transform)copy.components[0];
 			copy.transform.children = new List<Transform>();
-			copy.transform.up = null;
+			copy.transform.parentTransform = null;
 			copy.transform.parent = parent;
 			foreach (Transform child in source.transform.children) Copy(child.gameObject, copy.transform);
 			return copy;
@@ -129,7 +129,7 @@ namespace UnityEngine
 
 	public class Transform : Component {
 		Vector3 world;
-		internal Transform up;
+		internal Transform parentTransform;
 		internal List<Transform> children = new List<Transform>();
 		public Vector3 localScale = new Vector3(1, 1, 1);
 		public Quaternion rotation = Quaternion.identity;
@@ -145,11 +145,11 @@ namespace UnityEngine
 		}
 
 		public Transform parent {
-			get { return up; }
+			get { return parentTransform; }
 			set {
-				up?.children.Remove(this);
-				up = value;
-				up?.children.Add(this);
+				parentTransform?.children.Remove(this);
+				parentTransform = value;
+				parentTransform?.children.Add(this);
 			}
 		}
 
